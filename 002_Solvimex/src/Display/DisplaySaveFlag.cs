@@ -14,6 +14,7 @@ namespace Solvimex.Display
         None = 0x00000000,
         SaveResolution = 0x00000001,
         IdentifyMonitor = 0x00000002,
-        AddToFavorite = 0x00000004
+        AddToFavorite = 0x00000004,
+        DisplaySaveFlagRecord = None
     }
 }

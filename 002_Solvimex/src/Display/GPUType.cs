@@ -34,6 +34,10 @@ namespace Solvimex.Display
         /// <summary>
         /// nVIDIAIFプロバイダレガシー
         /// </summary>
-        nVIDIALegacy = 0x10
+        nVIDIALegacy = 0x10,
+        /// <summary>
+        /// 未検出（実在のGPUのビットと重ならない）
+        /// </summary>
+        GPU_MAX = 0x20
     }
 }

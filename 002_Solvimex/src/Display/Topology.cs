@@ -46,6 +46,16 @@ namespace Solvimex.Display
         /// <summary>
         /// クイックお気に入り登録
         /// </summary>
-        AddFavorite = 9
+        AddFavorite = 9,
+        /// <summary>
+        /// 表示切替ダイアログが使う名前
+        /// </summary>
+        TOPOLOGY_EXTERNAL = Single_External,
+        TOPOLOGY_CLONE = Clone,
+        TOPOLOGY_EXTEND = Extend,
+        /// <summary>
+        /// 表示方式を切り替える（引数無し）
+        /// </summary>
+        Toggle = 10
     }
 }
