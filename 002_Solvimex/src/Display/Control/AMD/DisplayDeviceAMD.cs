@@ -10,7 +10,7 @@ namespace Solvimex.Display.Control.AMD
 		private const string AMDSignature = "AMD";
 		private ItemConversion myconConversion;
 		private OSType NowOSType;
-		protected override DisplayErrorCode CallSetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
+		protected internal override DisplayErrorCode CallSetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
 		{
 			Solvimex.Display.Type.DisplayItem displayItem = null;
 			Solvimex.Display.Type.DisplayItem displayItem2 = null;

@@ -215,7 +215,7 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			}
 		}
 
-		protected override DisplayErrorCode CallSetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
+		protected internal override DisplayErrorCode CallSetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
 		{
 			DisplayErrorCode result;
 			if (!base.isSupported)
