@@ -27,6 +27,14 @@ namespace Solvimex.Display.Control
         protected bool isSupported = false;
 
         /// <summary>
+        /// The function at fnc (from GetProcAddress) as the delegate T; null when fnc is zero.
+        /// </summary>
+        internal static T ToDelegate<T>(IntPtr fnc) where T : class
+        {
+            return fnc == IntPtr.Zero ? null : (T)(object)Marshal.GetDelegateForFunctionPointer(fnc, typeof(T));
+        }
+
+        /// <summary>
         /// CallGetAllDisplayPaths の結果。最初の GetCachedAllDisplayPaths で作られる。
         /// </summary>
         private DisplayItem cachedAllDisplayPaths;

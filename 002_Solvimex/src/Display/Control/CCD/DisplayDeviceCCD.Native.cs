@@ -294,11 +294,6 @@ namespace Solvimex.Display.Control.CCD
         [UnmanagedFunctionPointer(CallingConvention.Winapi)]
         private delegate int DisplayConfigGetDeviceInfoProc(IntPtr requestPacket);
 
-        private static T Function<T>(IntPtr fnc) where T : class
-        {
-            return (T)(object)Marshal.GetDelegateForFunctionPointer(fnc, typeof(T));
-        }
-
         public DisplayDeviceCCD()
         {
             this.hCcdApi = Win32Api.LoadLibrary("user32.dll");
@@ -357,14 +352,14 @@ namespace Solvimex.Display.Control.CCD
                 this.CleanupArrays();
                 uint pathCount;
                 uint modeCount;
-                ret = Function<GetDisplayConfigBufferSizesProc>(this.fncGetDisplayConfigBufferSizes)(flags, out pathCount, out modeCount);
+                ret = ToDelegate<GetDisplayConfigBufferSizesProc>(this.fncGetDisplayConfigBufferSizes)(flags, out pathCount, out modeCount);
                 if (ret != 0)
                 {
                     return ret;
                 }
                 this.PathArray = DICOMLibWrapper.MemoryUtility.malloc((int)pathCount * sizeof(DISPLAYCONFIG_PATH_INFO));
                 this.ModeArray = DICOMLibWrapper.MemoryUtility.malloc((int)modeCount * sizeof(DISPLAYCONFIG_MODE_INFO));
-                ret = Function<QueryDisplayConfigProc>(this.fncQueryDisplayConfig)(flags, ref pathCount, this.PathArray, ref modeCount, this.ModeArray, IntPtr.Zero);
+                ret = ToDelegate<QueryDisplayConfigProc>(this.fncQueryDisplayConfig)(flags, ref pathCount, this.PathArray, ref modeCount, this.ModeArray, IntPtr.Zero);
                 if (ret == 0)
                 {
                     this.PathArraySize = pathCount;
@@ -392,7 +387,7 @@ namespace Solvimex.Display.Control.CCD
                 header.adapterId = adapterId;
                 header.id = id;
                 Marshal.StructureToPtr(header, buffer, false);
-                bool ok = Function<DisplayConfigGetDeviceInfoProc>(this.fncDisplayConfigGetDeviceInfo)(buffer) == 0;
+                bool ok = ToDelegate<DisplayConfigGetDeviceInfoProc>(this.fncDisplayConfigGetDeviceInfo)(buffer) == 0;
                 packet = ok ? (T)Marshal.PtrToStructure(buffer, typeof(T)) : default(T);
                 return ok;
             }
@@ -487,7 +482,7 @@ namespace Solvimex.Display.Control.CCD
                 paths[k].targetInfo.modeInfoIdx = DisplayConfigConst.DISPLAYCONFIG_PATH_MODE_IDX_INVALID;
                 paths[k].flags.value = DisplayConfigConst.DISPLAYCONFIG_PATH_ACTIVE;
             }
-            int ret = Function<SetDisplayConfigProc>(this.fncSetDisplayConfig)((uint)paths.Length, paths, 0u, IntPtr.Zero,
+            int ret = ToDelegate<SetDisplayConfigProc>(this.fncSetDisplayConfig)((uint)paths.Length, paths, 0u, IntPtr.Zero,
                 DisplayConfigConst.SDC_APPLY | DisplayConfigConst.SDC_TOPOLOGY_SUPPLIED | DisplayConfigConst.SDC_ALLOW_PATH_ORDER_CHANGES);
             if (ret != 0)
             {
