@@ -26,6 +26,13 @@ namespace DisplayConf
 		private DisplayManager displayManger;
 		private bool IsIncludedLCD;
 
+		/// <summary>
+		/// デュアルディスプレイ設定ダイアログ: 現在の表示方式で開く
+		/// </summary>
+		public FormDispConf() : this(new DisplayManager().GetCurrentDisplay().TopologyId)
+		{
+		}
+
 		public FormDispConf(Solvimex.Display.Topology topology)
 		{
 			InitializeComponent();
@@ -265,6 +272,22 @@ namespace DisplayConf
 		private void GenerateProfileName()
 		{
 			Solvimex.Display.Topology topology = ((TopologyItem)comboBoxTopology.SelectedItem).topology;
+			List<string> connectors = new List<string>();
+			foreach (int index in ConnectorItemOrder) {
+				connectors.Add(listView1.Items[index].Text);
+			}
+			string name = ProfileName(topology, connectors);
+			// For an unknown topology, the profile name text is left unchanged.
+			if (name != null) {
+				textBox1.Text = name;
+			}
+		}
+
+		/// <summary>
+		/// The mode's name template filled with the connectors in order; null for a mode without one.
+		/// </summary>
+		internal static string ProfileName(Solvimex.Display.Topology topology, IEnumerable<string> connectors)
+		{
 			string strAutoName = null;
 			switch (topology) {
 				case Solvimex.Display.Topology.TOPOLOGY_CLONE:
@@ -279,22 +302,20 @@ namespace DisplayConf
 				default:
 					break;
 			}
-			// For an unknown topology, the profile name text is left unchanged.
 			if (strAutoName == null) {
-				return;
+				return null;
 			}
 			StringBuilder sb = new StringBuilder();
 			// With HDMI then DVI ticked, the text is "HDMI + DVI " (trailing space kept). It fills
 			// {0} of the mode's name template.
-			foreach (int index in ConnectorItemOrder) {
-				ListViewItem item = listView1.Items[index];
+			foreach (string text in connectors) {
 				if (sb.Length > 0) {
-					sb.AppendFormat("+ {0} ", item.Text);
+					sb.AppendFormat("+ {0} ", text);
 				} else {
-					sb.AppendFormat("{0} ", item.Text);
+					sb.AppendFormat("{0} ", text);
 				}
 			}
-			textBox1.Text = String.Format(strAutoName, sb.ToString());
+			return String.Format(strAutoName, sb.ToString());
 		}
 
 		private void buttonOK_Click_1(object sender, EventArgs e)

@@ -142,7 +142,7 @@ namespace DisplayConf
 					break;
 
 				case DisplayConfOption.Conf:
-						Application.Run(new FormConf());
+						Application.Run(new FormDispConf());
 					break;
 
 				case DisplayConfOption.Output:
