@@ -115,7 +115,7 @@ namespace Solvimex.Display
                 }
             }
             DisplayProcFlag procFlag = DisplayProcFlag.None;
-            if (this.Chain(device => device.SetCurrentDisplay(target, ref procFlag)) != DisplayErrorCode.Success)
+            if (this.Chain(device => device.CallSetCurrentDisplay(target, ref procFlag)) != DisplayErrorCode.Success)
             {
                 return false;
             }

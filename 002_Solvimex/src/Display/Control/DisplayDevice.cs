@@ -55,11 +55,6 @@ namespace Solvimex.Display.Control
         public DisplayErrorCode SetCurrentDisplay(DisplayItem item)
         {
             DisplayProcFlag flag = DisplayProcFlag.None;
-            return this.SetCurrentDisplay(item, ref flag);
-        }
-
-        internal DisplayErrorCode SetCurrentDisplay(DisplayItem item, ref DisplayProcFlag flag)
-        {
             return this.CallSetCurrentDisplay(item, ref flag);
         }
 

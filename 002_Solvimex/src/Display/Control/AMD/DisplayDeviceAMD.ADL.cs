@@ -124,7 +124,7 @@ namespace Solvimex.Display.Control.AMD
 		/// <summary>
 		/// One display map per source, holding its paths as targets, set on the primary adapter.
 		/// </summary>
-		private new DisplayErrorCode SetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
+		private DisplayErrorCode SetCurrentDisplay(Solvimex.Display.Type.DisplayItem item, ref DisplayProcFlag flag)
 		{
 			if (!base.isSupported || this.ADL_Display_DisplayMapConfig_Set == null)
 			{
