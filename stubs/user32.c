@@ -246,7 +246,6 @@ typedef struct {
 #define DISPLAYCONFIG_DEVICE_INFO_GET_TARGET_NAME 2
 #define DISPLAYCONFIG_DEVICE_INFO_GET_TARGET_PREFERRED_MODE 3
 #define DISPLAYCONFIG_DEVICE_INFO_GET_ADAPTER_NAME 4
-#define SDC_VALIDATE 0x40
 #define SDC_APPLY 0x80
 
 static LUID luid_of(UINT32 low)
@@ -456,7 +455,7 @@ int SetDisplayConfig(UINT32 num_paths, DISPLAYCONFIG_PATH_INFO *paths, UINT32 nu
 	active_t active[MAX_PATHS];
 	int count = 0, i, j;
 	UINT32 k;
-	if (!paths || num_paths == 0 || num_paths > MAX_PATHS || !(flags & (SDC_APPLY | SDC_VALIDATE)))
+	if (!paths || num_paths == 0 || num_paths > MAX_PATHS || !(flags & SDC_APPLY))
 		return ERROR_INVALID_PARAMETER;
 	load_machine(&m);
 	for (k = 0; k < num_paths; k++) {
@@ -487,7 +486,5 @@ int SetDisplayConfig(UINT32 num_paths, DISPLAYCONFIG_PATH_INFO *paths, UINT32 nu
 			active[j] = active[j - 1];
 			active[j - 1] = swap;
 		}
-	if (!(flags & SDC_APPLY))
-		return ERROR_SUCCESS;
 	return save_active(active, count) ? ERROR_SUCCESS : ERROR_INVALID_PARAMETER;
 }

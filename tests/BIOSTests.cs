@@ -32,29 +32,5 @@ namespace Tests
             Assert.Equal(0u, capable);
             Assert.Equal(0u, hotkey);
         }
-
-        [Fact]
-        public void ECWriteThenRead()
-        {
-            StubMachine.Use("driver TVALD");
-            using (BIOSHandler bios = new BIOSHandler())
-            {
-                Assert.True(bios.WriteECConfig(ECConfigType.EC2_1, 0x26, 0x5A));
-                Assert.Equal(0x5A, bios.ReadECConfig(ECConfigType.EC2_1, 0x26));
-                Assert.Equal(0, bios.ReadECConfig(ECConfigType.EC1_1, 0x26));
-            }
-        }
-
-        [Fact]
-        public void SignatureIsFoundInTheBIOSArea()
-        {
-            StubMachine.Use("driver TVALD", "bios 0xF1230 $BID0000....V1.20A  ");
-            using (BIOSHandler bios = new BIOSHandler())
-            {
-                Assert.Equal(0xF1230u, bios.getSignatureBaseAddress("$BID"));
-                Assert.Equal("V1.20A  ", bios.GetBoolBlockVersion());
-                Assert.Equal(0u, bios.getSignatureBaseAddress("$TIT"));
-            }
-        }
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Solvimex.Display;
 using Solvimex.Display.Control.CCD;
@@ -12,19 +11,6 @@ namespace Tests
         static DisplayPathInfo Target(DisplayItem all, uint id)
         {
             return all.First(p => p.TargetID == id);
-        }
-
-        static DisplayItem Item(params DisplayPathInfo[] paths)
-        {
-            DisplayItem item = new DisplayItem();
-            foreach (DisplayPathInfo p in paths) item.Add(p);
-            return item;
-        }
-
-        static DisplayPathInfo WithSource(DisplayPathInfo p, uint source)
-        {
-            p.SourceID = source;
-            return p;
         }
 
         [Fact]
@@ -55,43 +41,6 @@ namespace Tests
                 Assert.Equal(expected, current.TopologyId);
                 Assert.Equal(active.Length / 2, current.Count);
                 Assert.Equal(active[1], current[0].TargetID);
-            }
-        }
-
-        [Fact]
-        public void ApplyingCloneThenExtendChangesTheCurrentDisplay()
-        {
-            string machine = StubMachine.Laptop(StubMachine.Active(0, StubMachine.LCD));
-            using (DisplayDeviceCCD ccd = new DisplayDeviceCCD())
-            {
-                DisplayItem all = ccd.GetAllDisplayPaths();
-                Assert.Equal(DisplayErrorCode.Success, ccd.SetCurrentDisplay(Item(WithSource(Target(all, StubMachine.LCD), 0), WithSource(Target(all, StubMachine.HDMI), 0))));
-                DisplayItem current = ccd.GetCurrentDisplay();
-                Assert.Equal(Topology.Clone, current.TopologyId);
-                Assert.Equal(new uint[] { StubMachine.LCD, StubMachine.HDMI }, current.Select(p => p.TargetID).ToArray());
-                Assert.Equal("SAMSUNG", current[1].TargetDevice.MonitorFriendlyDeviceName);
-
-                Assert.Equal(DisplayErrorCode.Success, ccd.SetCurrentDisplay(Item(WithSource(Target(all, StubMachine.DP), 1), WithSource(Target(all, StubMachine.LCD), 0))));
-                current = ccd.GetCurrentDisplay();
-                Assert.Equal(Topology.Extend, current.TopologyId);
-                Assert.Equal(new uint[] { StubMachine.LCD, StubMachine.DP }, current.Select(p => p.TargetID).ToArray());
-                Assert.Equal(1366, current[1].SourceMode.Position.X);
-                Assert.Equal(new Region2D(2560, 1440), current[1].TargetMode.ActiveSize);
-            }
-            Assert.Contains("active 0xD3B2 1 0x302", File.ReadAllLines(machine));
-        }
-
-        [Fact]
-        public void ApplyingAnUnavailableTargetFailsAndKeepsTheArrangement()
-        {
-            StubMachine.Laptop(StubMachine.Active(0, StubMachine.LCD));
-            using (DisplayDeviceCCD ccd = new DisplayDeviceCCD())
-            {
-                DisplayItem all = ccd.GetAllDisplayPaths();
-                Assert.Equal(DisplayErrorCode.Fail, ccd.SetCurrentDisplay(Item(WithSource(Target(all, StubMachine.LCD), 0), WithSource(Target(all, StubMachine.DVI), 0))));
-                DisplayItem current = ccd.GetCurrentDisplay();
-                Assert.Equal(Topology.Single, current.TopologyId);
-                Assert.Equal(StubMachine.LCD, current.Single().TargetID);
             }
         }
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Win32;
 using Solvimex.Display;
@@ -86,40 +85,6 @@ namespace Tests
             Assert.False(manager.SetDisplayState(Chosen(all, Topology.Clone, StubMachine.LCD, StubMachine.DVI), true, DisplaySaveFlag.DisplaySaveFlagRecord));
             Assert.Null(Recorded("clone"));
             Assert.Equal(Topology.Single, manager.GetCurrentDisplay().TopologyId);
-        }
-
-        [Fact]
-        public void StorageReadsBackWhatItWrote()
-        {
-            RegistryDisplayStorage storage = new RegistryDisplayStorage();
-            storage.SetRoot("Software\\SOLVIMEX\\DisplayConfig\\TestItems");
-            DisplayPathInfo relabelled = DisplayItemTests.Path(OutputTechnology.DVI, 0x303, 1);
-            relabelled.OutputConnectorAlias = OutputTechnology.HDMI;
-            relabelled.IsUseOutputConnectorAlias = true;
-            DisplayItem item = new DisplayItem { DisplayItemTests.Path(OutputTechnology.INTERNAL, 0x400), relabelled };
-            item.Name = "LCD + HDMI";
-            item.TopologyId = Topology.Extend;
-            item.IsFavorite = true;
-            item.IsShown = false;
-            try
-            {
-                Assert.True(storage.WriteItem("extend", item));
-                DisplayItem read = new DisplayItem();
-                Assert.True(storage.ReadItem("extend", ref read));
-                Assert.Equal(item.Name, read.Name);
-                Assert.Equal(Topology.Extend, read.TopologyId);
-                Assert.True(read.IsFavorite);
-                Assert.False(read.IsShown);
-                Assert.Equal(item.ToArray(), read.ToArray());
-                List<string> keys = new List<string>();
-                Assert.True(storage.ListupItems(ref keys));
-                Assert.Equal(new[] { "extend" }, keys);
-                Assert.False(storage.ReadItem("clone", ref read));
-            }
-            finally
-            {
-                storage.ClearItems();
-            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Solvimex.Display.Control;
 using Solvimex.Display.Control.AMD;
@@ -15,7 +14,7 @@ namespace Solvimex.Display
     /// order: NotSupport passes to the next device, RequireNext lets the next one go on with what
     /// was set so far, Success or Fail ends it.
     /// </summary>
-    public class DisplayManager : IDisposable
+    public class DisplayManager
     {
         private delegate DisplayErrorCode DeviceCall(DisplayDevice device);
 
@@ -148,15 +147,6 @@ namespace Solvimex.Display
             record.IsFavorite |= (flag & DisplaySaveFlag.AddToFavorite) != 0;
             this.storage.SetRoot(Signature.DisplayConfigItemKey);
             return this.storage.WriteItem(key, record);
-        }
-
-        public void Dispose()
-        {
-            foreach (DisplayDevice device in this.devices)
-            {
-                device.Dispose();
-            }
-            this.devices.Clear();
         }
     }
 }
