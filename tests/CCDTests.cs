@@ -27,6 +27,16 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void AllPathsListTheSameTargetIdOfEachAdapter()
+        {
+            StubMachine.Laptop(StubMachine.Active(0, StubMachine.LCD), "adapter 0xE1A0 1 \\\\?\\Second", "target 0xE1A0 0x100 0 1 0x4C2D 0x0BE3 1280 1024 60 Second");
+            using (DisplayDeviceCCD ccd = new DisplayDeviceCCD())
+            {
+                Assert.Equal(new[] { StubMachine.Intel, "Second" }, ccd.GetAllDisplayPaths().Where(p => p.TargetID == StubMachine.RGB).Select(p => p.AdapterDevicePath).ToArray());
+            }
+        }
+
         [Theory]
         [InlineData(Topology.Single, new uint[] { 0, 0x400 })]
         [InlineData(Topology.Single_External, new uint[] { 0, 0x301 })]

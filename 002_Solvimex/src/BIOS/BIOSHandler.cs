@@ -159,7 +159,7 @@ namespace Solvimex.BIOS
                         bool flag3 = fixedTabBaseAddress > 0u;
                         if (flag3)
                         {
-                            legacyMachineId = this.TableEntryValue(fixedTabBaseAddress + 11u);
+                            legacyMachineId = this.TableEntryValue(fixedTabBaseAddress + 983051u);
                         }
                         else
                         {
@@ -391,12 +391,14 @@ namespace Solvimex.BIOS
         /// register 145. Each transaction starts by writing 1 to register 130. It then waits up to
         /// 5 x 10 ms for register 128 to read exactly 128, then up to 20 x 10 ms for register 159
         /// to read 146, and finally takes a byte from register 154. The first byte is the major
-        /// part and the second the minor. Any write failure or timeout throws.
+        /// part and the second the minor. Any write failure or timeout throws; register 129 is
+        /// restored either way.
         /// </summary>
         public string GetPSCVersionByI2C()
         {
             string result;
             byte[,] array = null;
+            byte b2 = 0;
             Exception ex = null;
             try
             {
@@ -410,9 +412,9 @@ namespace Solvimex.BIOS
                         ex = new Exception(string.Format("Config 80h bit7 is Zero val = {0:X2}h", b));
                         throw ex;
                     }
-                    // Register 129 is saved here and written back only after both transactions
-                    // succeed.
-                    byte b2 = this.ReadECConfig(ECConfigType.EC1_1, 129);
+                    // Register 129 is saved here and written back in finally, whether or not the
+                    // transactions succeed.
+                    b2 = this.ReadECConfig(ECConfigType.EC1_1, 129);
                     array = new byte[,]
                     {
                         {
@@ -531,7 +533,6 @@ namespace Solvimex.BIOS
                         throw ex;
                     }
                     byte b5 = this.ReadECConfig(ECConfigType.EC1_1, 154);
-                    this.WriteECConfig(ECConfigType.EC1_1, 129, b2);
                     result = string.Format("v{0:X}.{1:X2}", b3, b5);
                 }
             }
@@ -540,6 +541,7 @@ namespace Solvimex.BIOS
                 bool flag13 = array != null;
                 if (flag13)
                 {
+                    this.WriteECConfig(ECConfigType.EC1_1, 129, b2);
                     array = null;
                 }
             }

@@ -51,6 +51,7 @@ public class OutputType
 		{
 		// The member keeps its name Idintify but its label is "IDENTITY".
 		case Rotation.Idintify: name = "IDENTITY"; break; 
+		case Rotation.Rotate0: name = "ROTATE0"; break; 
 		case Rotation.Rotate90: name = "ROTATE90"; break; 
 		case Rotation.Rotate180: name = "ROTATE180"; break; 
 		case Rotation.Rotate270: name = "ROTATE270"; break; 

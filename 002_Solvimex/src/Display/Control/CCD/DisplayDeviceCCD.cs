@@ -101,7 +101,7 @@ namespace Solvimex.Display.Control.CCD
             DisplayErrorCode dec = DisplayErrorCode.Fail;
 
             Dictionary<Luid, bool> AdapterPresents = new Dictionary<Luid, bool>();
-            Dictionary<UInt32, bool> TargetIDPresents = new Dictionary<UInt32, bool>();
+            Dictionary<KeyValuePair<Luid, UInt32>, bool> TargetIDPresents = new Dictionary<KeyValuePair<Luid, UInt32>, bool>();
 
 
             try
@@ -128,8 +128,8 @@ namespace Solvimex.Display.Control.CCD
                     }
                 }
 
-                // Second pass: report each target ID once, and only for adapters marked in the
-                // first pass. This lets a target that is not available still be listed when its
+                // Second pass: report each target ID of an adapter once, and only for adapters
+                // marked in the first pass. This lets a target that is not available still be listed when its
                 // adapter has some other available output.
                 for (UInt32 i = 0; i < PathArraySize; i++)
                 {
@@ -137,7 +137,7 @@ namespace Solvimex.Display.Control.CCD
                     {
                         Luid x = (Luid)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.adapterId;
                         if (AdapterPresents.ContainsKey(x) &&
-                            !TargetIDPresents.ContainsKey(((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id) && AdapterPresents[x])
+                            !TargetIDPresents.ContainsKey(new KeyValuePair<Luid, UInt32>(x, ((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id)) && AdapterPresents[x])
                         {
                             DisplayPathInfo dispPathInfo = new DisplayPathInfo();
                             dispPathInfo.AdapterDevicePath = GetAdapterDevicePath(((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.adapterId, (UInt32)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id);
@@ -148,9 +148,9 @@ namespace Solvimex.Display.Control.CCD
                             dispPathInfo.SourceID = 0xFFFFFFFF;
                             dispPathInfo.IsTargetAvailable = (((DISPLAYCONFIG_PATH_INFO*)PathArray + i)->targetInfo.targetAvailable != 0) ? true : false;
                             item.Add(dispPathInfo);
-                            // Recording the target ID stops the same target, which can appear on
-                            // several paths, from being added twice.
-                            TargetIDPresents.Add((UInt32)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id, true);
+                            // Recording the adapter and target ID stops the same target, which can
+                            // appear on several paths, from being added twice.
+                            TargetIDPresents.Add(new KeyValuePair<Luid, UInt32>(x, (UInt32)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id), true);
                         }
                     }
                 }
