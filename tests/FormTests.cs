@@ -65,6 +65,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SwitchingTheModeDropsTheTicksAndDisablesOK()
+        {
+            StubMachine.Laptop(StubMachine.Active(0, StubMachine.LCD));
+            using (FormDispConf form = new FormDispConf(Topology.Single_External))
+            {
+                form.Show();
+                Find<ListView>(form, "listView1").Items[0].Checked = true;
+                Assert.True(Find<Button>(form, "buttonOK").Enabled);
+                Find<ComboBox>(form, "comboBoxTopology").SelectedIndex = 1;
+                Assert.False(Find<Button>(form, "buttonOK").Enabled);
+            }
+        }
+
+        [Fact]
         public void SettingsDialogOpensOnTheCurrentTopology()
         {
             StubMachine.Laptop(StubMachine.Active(0, StubMachine.LCD), StubMachine.Active(1, StubMachine.DP));

@@ -25,6 +25,7 @@ namespace DisplayConf
 
 		private DisplayManager displayManger;
 		private bool IsIncludedLCD;
+		private Font boldFont;
 
 		/// <summary>
 		/// デュアルディスプレイ設定ダイアログ: 現在の表示方式で開く
@@ -68,7 +69,7 @@ namespace DisplayConf
 			// This replaces the default of 2 before the list is built. It is the extend limit in
 			// ItemCheck and OK.
 			MaxMultiMonitor = displayManger.GetUsableNumOfConnectorsInExtend() ;
-			RefreshList(((TopologyItem)comboBoxTopology.SelectedItem).topology);
+			comboBoxTopology_SelectedIndexChanged(comboBoxTopology, EventArgs.Empty);
 
             labelDesc.Width = comboBoxTopology.Right - labelDesc.Left;
             checkBox1.Width = comboBoxTopology.Right - checkBox1.Left;
@@ -81,15 +82,16 @@ namespace DisplayConf
         private void RefreshList(Solvimex.Display.Topology topology)
 		{
 			// Setting SelectedIndex in the constructor fires SelectedIndexChanged before
-			// displayManger exists, so this guard skips that early refresh. The constructor calls
-			// RefreshList again once the manager is built.
+			// displayManger exists, so this guard skips that early refresh. The constructor runs
+			// the handler again once the manager is built.
 			if ((null == displayManger)){
 				return;
 			}
 
 			// Stored indices point at rows of the old list, so they must be dropped when the rows
-			// are rebuilt.
+			// are rebuilt, and OK waits for a new selection.
 			ConnectorItemOrder.Clear();
+			buttonOK.Enabled = false;
 
 			listView1.Items.Clear();
 			
@@ -122,7 +124,7 @@ namespace DisplayConf
 					item.ImageIndex = (int)ide;
 					item.UseItemStyleForSubItems = false;
 					FontStyle fs = item.Font.Style | FontStyle.Bold;
-					Font f = new Font(item.Font.Name, item.Font.Size, fs);
+					Font f = boldFont ?? (boldFont = new Font(item.Font.Name, item.Font.Size, fs));
 					// The number cell starts as spaces and is filled in bold by ItemChecked.
 					item.SubItems.Add("   ", Color.Black, Color.White, f);
 						
