@@ -129,15 +129,16 @@ namespace Solvimex.Display.Control.CCD
                 }
 
                 // Second pass: report each target ID of an adapter once, and only for adapters
-                // marked in the first pass. This lets a target that is not available still be listed when its
-                // adapter has some other available output.
+                // marked in the first pass. This lets a target that is not available still be
+                // listed when its adapter has some other available output.
                 for (UInt32 i = 0; i < PathArraySize; i++)
                 {
                     unsafe
                     {
                         Luid x = (Luid)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.adapterId;
+                        KeyValuePair<Luid, UInt32> target = new KeyValuePair<Luid, UInt32>(x, ((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id);
                         if (AdapterPresents.ContainsKey(x) &&
-                            !TargetIDPresents.ContainsKey(new KeyValuePair<Luid, UInt32>(x, ((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id)) && AdapterPresents[x])
+                            !TargetIDPresents.ContainsKey(target) && AdapterPresents[x])
                         {
                             DisplayPathInfo dispPathInfo = new DisplayPathInfo();
                             dispPathInfo.AdapterDevicePath = GetAdapterDevicePath(((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.adapterId, (UInt32)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id);
@@ -150,7 +151,7 @@ namespace Solvimex.Display.Control.CCD
                             item.Add(dispPathInfo);
                             // Recording the adapter and target ID stops the same target, which can
                             // appear on several paths, from being added twice.
-                            TargetIDPresents.Add(new KeyValuePair<Luid, UInt32>(x, (UInt32)((DISPLAYCONFIG_PATH_INFO*)this.PathArray + i)->targetInfo.id), true);
+                            TargetIDPresents.Add(target, true);
                         }
                     }
                 }
