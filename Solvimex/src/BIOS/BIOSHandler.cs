@@ -16,13 +16,9 @@ namespace Solvimex.BIOS
         private uint searchString(string signature, uint baseAddress, uint searchLength)
         {
             uint result;
-            string text;
             checked
             {
-                string text2 = null;
-                text = null;
-                bool flag = signature.Length <= 0;
-                if (flag)
+                if (signature.Length <= 0)
                 {
                     result = 0u;
                 }
@@ -31,28 +27,26 @@ namespace Solvimex.BIOS
                     // The last offset checked is searchLength - signature length, so a match never
                     // reads past the window. An 8-character signature in a 4096-byte window tries
                     // offsets 0 through 4088.
-                    bool flag2 = (long)signature.Length > unchecked((long)searchLength);
-                    if (flag2)
+                    if (signature.Length > searchLength)
                     {
                         result = 0u;
                     }
                     else
                     {
-                        text2 = signature.Substring(0, 1);
-                        text = signature.Substring(1, signature.Length - 1);
+                        string first = signature.Substring(0, 1);
+                        string rest = signature.Substring(1, signature.Length - 1);
                         result = 0u;
-                        uint num = 0u;
-                        while (num <= (uint)((long)searchLength - (long)signature.Length))
+                        uint offset = 0u;
+                        while (offset <= (uint)((long)searchLength - (long)signature.Length))
                         {
                             // The first character is compared on its own so the rest of the
                             // signature is read only where that character matches.
-                            bool flag4 = this.memoryValue2String(baseAddress + num, 1) == text2 && this.memoryValue2String(baseAddress + num + 1u, signature.Length - 1) == text;
-                            if (flag4)
+                            if (this.memoryValue2String(baseAddress + offset, 1) == first && this.memoryValue2String(baseAddress + offset + 1u, signature.Length - 1) == rest)
                             {
-                                result = baseAddress + num;
+                                result = baseAddress + offset;
                                 break;
                             }
-                            num += 1u;
+                            offset += 1u;
                         }
                     }
                 }
@@ -70,45 +64,41 @@ namespace Solvimex.BIOS
         {
             checked
             {
-                byte result;
                 byte legacyMachineId;
                 uint fixedTabBaseAddress = this.getSignatureBaseAddress("$TIT");
                 if (fixedTabBaseAddress > 0u)
                 {
-                    ushort num = this.TableEntryValue(fixedTabBaseAddress + 4u);
-                    uint num2 = 0u;
-                    uint num3 = 8u;
-                    while (num3 < (uint)num)
+                    ushort tableLength = this.TableEntryValue(fixedTabBaseAddress + 4u);
+                    uint machineIdAddress = 0u;
+                    uint entry = 8u;
+                    while (entry < tableLength)
                     {
-                        if ((int)this.TableEntryValue(fixedTabBaseAddress + num3) == 6 && (int)this.TableEntryValue(fixedTabBaseAddress + num3 + 2u) == 5)
+                        if (this.TableEntryValue(fixedTabBaseAddress + entry) == 6 && this.TableEntryValue(fixedTabBaseAddress + entry + 2u) == 5)
                         {
-                            num2 = this.Table1EntryValue(fixedTabBaseAddress + num3 + 4u);
+                            machineIdAddress = this.Table1EntryValue(fixedTabBaseAddress + entry + 4u);
                             break;
                         }
-                        num3 += 8u;
+                        entry += 8u;
                     }
-                    bool flag = num2 == 0u;
-                    if (flag)
+                    if (machineIdAddress == 0u)
                     {
-                        num2 = 4294967294u;
+                        machineIdAddress = (uint)BaseAddress.MachineID1;
                     }
-                    legacyMachineId = this.memoryValue2ULong2Byte(num2);
+                    legacyMachineId = this.memoryValue2ULong2Byte(machineIdAddress);
                 }
                 else
                 {
                     fixedTabBaseAddress = this.getSignatureBaseAddress("SCT");
-                    bool flag2 = fixedTabBaseAddress > 0u;
-                    if (flag2)
+                    if (fixedTabBaseAddress > 0u)
                     {
                         legacyMachineId = this.memoryValue2ULong2Byte(fixedTabBaseAddress + 983050u);
                     }
                     else
                     {
-                        legacyMachineId = this.memoryValue2ULong2Byte(4294967294u);
+                        legacyMachineId = this.memoryValue2ULong2Byte((uint)BaseAddress.MachineID1);
                     }
                 }
-                result = legacyMachineId;
-                return result;
+                return legacyMachineId;
             }
         }
 
@@ -121,54 +111,49 @@ namespace Solvimex.BIOS
         {
             checked
             {
-                ushort result;
                 ushort legacyMachineId;
                 uint fixedTabBaseAddress = this.getSignatureBaseAddress("$TIT");
                 if (fixedTabBaseAddress > 0u)
                 {
-                    ushort num = this.TableEntryValue(fixedTabBaseAddress + 4u);
-                    uint num2 = 0u;
-                    uint num3 = 8u;
-                    while (num3 < (uint)num)
+                    ushort tableLength = this.TableEntryValue(fixedTabBaseAddress + 4u);
+                    uint machineIdAddress = 0u;
+                    uint entry = 8u;
+                    while (entry < tableLength)
                     {
-                        if ((int)this.TableEntryValue(fixedTabBaseAddress + num3) == 6 && (int)this.TableEntryValue(fixedTabBaseAddress + num3 + 2u) == 5)
+                        if (this.TableEntryValue(fixedTabBaseAddress + entry) == 6 && this.TableEntryValue(fixedTabBaseAddress + entry + 2u) == 5)
                         {
-                            num2 = this.Table1EntryValue(fixedTabBaseAddress + num3 + 4u) + 1u;
+                            machineIdAddress = this.Table1EntryValue(fixedTabBaseAddress + entry + 4u) + 1u;
                             break;
                         }
-                        num3 += 8u;
+                        entry += 8u;
                     }
-                    bool flag = num2 == 0u;
-                    if (flag)
+                    if (machineIdAddress == 0u)
                     {
-                        num2 = 4294967290u;
+                        machineIdAddress = (uint)BaseAddress.MachineID2;
                     }
-                    legacyMachineId = this.memoryValue2ULong2Byte(num2);
+                    legacyMachineId = this.memoryValue2ULong2Byte(machineIdAddress);
                 }
                 else
                 {
                     fixedTabBaseAddress = this.getSignatureBaseAddress("$BID");
-                    bool flag2 = fixedTabBaseAddress > 0u;
-                    if (flag2)
+                    if (fixedTabBaseAddress > 0u)
                     {
                         legacyMachineId = this.TableEntryValue(fixedTabBaseAddress + 5u);
                     }
                     else
                     {
                         fixedTabBaseAddress = this.getSignatureBaseAddress("SCT");
-                        bool flag3 = fixedTabBaseAddress > 0u;
-                        if (flag3)
+                        if (fixedTabBaseAddress > 0u)
                         {
                             legacyMachineId = this.TableEntryValue(fixedTabBaseAddress + 983051u);
                         }
                         else
                         {
-                            legacyMachineId = this.TableEntryValue(4294967290u);
+                            legacyMachineId = this.TableEntryValue((uint)BaseAddress.MachineID2);
                         }
                     }
                 }
-                result = legacyMachineId;
-                return result;
+                return legacyMachineId;
             }
         }
 
@@ -179,25 +164,22 @@ namespace Solvimex.BIOS
         public string GetMachineTypeName()
         {
             string result;
-            int num = 0;
-            bool flag = this.IsSupportHCI();
+            int score = 0;
             checked
             {
-                if (flag)
+                if (this.IsSupportHCI())
                 {
-                    num += 7;
+                    score += 7;
                 }
-                bool flag2 = this.searchString("SOLVIMEX", 1040384u, 4096u) != 0u;
-                if (flag2)
+                if (this.searchString("SOLVIMEX", 1040384u, 4096u) != 0u)
                 {
-                    num++;
+                    score++;
                 }
-                bool flag3 = this.getSignatureBaseAddress("$BID") != 0u;
-                if (flag3)
+                if (this.getSignatureBaseAddress("$BID") != 0u)
                 {
-                    num++;
+                    score++;
                 }
-                switch (num)
+                switch (score)
                 {
                     case 0:
                         result = "Non-Solvimex Bios";
@@ -231,20 +213,19 @@ namespace Solvimex.BIOS
         /// With $BID present, the 8 characters at offset 12 are returned. Otherwise 6 characters
         /// are read from a fixed address.
         /// </summary>
-        public string GetBoolBlockVersion()
+        public string GetBootBlockVersion()
         {
             string result;
             checked
             {
-                uint num = this.getSignatureBaseAddress("$BID");
-                bool flag = num > 0u;
-                if (flag)
+                uint bidAddress = this.getSignatureBaseAddress("$BID");
+                if (bidAddress > 0u)
                 {
-                    result = this.memoryValue2String(num + 12u, 8);
+                    result = this.memoryValue2String(bidAddress + 12u, 8);
                 }
                 else
                 {
-                    result = this.memoryValue2String(4294950936u, 6);
+                    result = this.memoryValue2String((uint)BaseAddress.BootBlockVersion, 6);
                 }
                 return result;
             }
@@ -252,26 +233,23 @@ namespace Solvimex.BIOS
 
         public string GetSystemBIOSVersion()
         {
-            uint baseAddress = 1040392u;
             checked
             {
-                return this.memoryValue2String(baseAddress, 7);
+                return this.memoryValue2String((uint)BaseAddress.SystemBlockVersion, 7);
             }
         }
 
         public string GetSystemBIOSDate()
         {
-            uint baseAddress = 1048565u;
             checked
             {
-                return this.memoryValue2String(baseAddress, 8);
+                return this.memoryValue2String((uint)BaseAddress.SystemBlockDate, 8);
             }
         }
 
         public string GetECType()
         {
-            uint baseAddress = 4294950944u;
-            return this.memoryValue2String(baseAddress, 4);
+            return this.memoryValue2String((uint)BaseAddress.ECType, 4);
         }
 
         public byte GetECRegister00()
@@ -287,11 +265,10 @@ namespace Solvimex.BIOS
             string result;
             checked
             {
-                uint num = this.searchString("SOLVIMEX", 786432u, 8192u);
-                bool flag = num > 0u;
-                if (flag)
+                uint signatureAddress = this.searchString("SOLVIMEX", 786432u, 8192u);
+                if (signatureAddress > 0u)
                 {
-                    result = this.memoryValue2String(num + 19u, 6);
+                    result = this.memoryValue2String(signatureAddress + 19u, 6);
                 }
                 else
                 {
@@ -310,22 +287,20 @@ namespace Solvimex.BIOS
             string result;
             checked
             {
-                bool flag = ((int)this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1;
-                if (flag)
+                if ((this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1)
                 {
                     result = string.Format("v{0:X}.{1:X2}", this.ReadECConfig(ECConfigType.EC1_1, 193), this.ReadECConfig(ECConfigType.EC1_1, 192));
                 }
                 else
                 {
-                    uint num = this.getSignatureBaseAddress("SCT");
-                    bool flag2 = num > 0u;
-                    if (flag2)
+                    uint sctAddress = this.getSignatureBaseAddress("SCT");
+                    if (sctAddress > 0u)
                     {
-                        ushort num2 = this.TableEntryValue(num + 983072u);
+                        ushort version = this.TableEntryValue(sctAddress + 983072u);
                         // In the SCT word, the low byte is the major part and the high byte the
                         // minor. For example, 0x0502 gives "v2.05". The function returns null when
                         // neither source is available.
-                        result = string.Format("v{0:X}.{1:X2}", (int)(num2 & 255), (num2 & 65280) >> 8);
+                        result = string.Format("v{0:X}.{1:X2}", version & 255, (version & 65280) >> 8);
                     }
                     else
                     {
@@ -345,8 +320,7 @@ namespace Solvimex.BIOS
             string result;
             checked
             {
-                bool flag = ((int)this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1;
-                if (flag)
+                if ((this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1)
                 {
                     result = string.Format("v{0:X}.{1:X2}", this.ReadECConfig(ECConfigType.EC1_1, 206), this.ReadECConfig(ECConfigType.EC1_1, 205));
                 }
@@ -363,19 +337,17 @@ namespace Solvimex.BIOS
             string result;
             checked
             {
-                bool flag = ((int)this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1;
-                if (flag)
+                if ((this.ReadECConfig(ECConfigType.EC1_1, 0) & 15) == 1)
                 {
                     result = string.Format("v{0:X}.{1:X2}", this.ReadECConfig(ECConfigType.EC1_1, 197), this.ReadECConfig(ECConfigType.EC1_1, 196));
                 }
                 else
                 {
-                    uint num = this.getSignatureBaseAddress("SCT");
-                    bool flag2 = num > 0u;
-                    if (flag2)
+                    uint sctAddress = this.getSignatureBaseAddress("SCT");
+                    if (sctAddress > 0u)
                     {
-                        ushort num2 = this.TableEntryValue(num + 983070u);
-                        result = string.Format("v{0:X}.{1:X2}", (int)(num2 & 255), (num2 & 65280) >> 8);
+                        ushort version = this.TableEntryValue(sctAddress + 983070u);
+                        result = string.Format("v{0:X}.{1:X2}", version & 255, (version & 65280) >> 8);
                     }
                     else
                     {
@@ -397,25 +369,22 @@ namespace Solvimex.BIOS
         public string GetPSCVersionByI2C()
         {
             string result;
-            byte[,] array = null;
-            byte b2 = 0;
-            Exception ex = null;
+            byte[,] setupWrites = null;
+            byte savedRegister129 = 0;
             try
             {
                 checked
                 {
                     // Bit 7 of register 128 must already be set before any register is written.
-                    byte b = this.ReadECConfig(ECConfigType.EC1_1, 128);
-                    bool flag = (b & 128) != 128;
-                    if (flag)
+                    byte value = this.ReadECConfig(ECConfigType.EC1_1, 128);
+                    if ((value & 128) != 128)
                     {
-                        ex = new Exception(string.Format("Config 80h bit7 is Zero val = {0:X2}h", b));
-                        throw ex;
+                        throw new Exception(string.Format("Config 80h bit7 is Zero val = {0:X2}h", value));
                     }
                     // Register 129 is saved here and written back in finally, whether or not the
                     // transactions succeed.
-                    b2 = this.ReadECConfig(ECConfigType.EC1_1, 129);
-                    array = new byte[,]
+                    savedRegister129 = this.ReadECConfig(ECConfigType.EC1_1, 129);
+                    setupWrites = new byte[,]
                     {
                         {
                             129,
@@ -432,117 +401,94 @@ namespace Solvimex.BIOS
                     };
                     for (int i = 0; i < 3; i++)
                     {
-                        bool flag2 = !this.WriteECConfig(ECConfigType.EC1_1, array[i, 0], array[i, 1]);
-                        if (flag2)
+                        if (!this.WriteECConfig(ECConfigType.EC1_1, setupWrites[i, 0], setupWrites[i, 1]))
                         {
-                            ex = new Exception(string.Format("Write at {0:X2} val = {1:X2}", array[i, 0], array[i, 1]));
-                            throw ex;
+                            throw new Exception(string.Format("Write at {0:X2} val = {1:X2}", setupWrites[i, 0], setupWrites[i, 1]));
                         }
                     }
-                    bool flag3 = !this.WriteECConfig(ECConfigType.EC1_1, 145, 224);
-                    if (flag3)
+                    if (!this.WriteECConfig(ECConfigType.EC1_1, 145, 224))
                     {
-                        ex = new Exception(string.Format("Write at {0:X2} val = {1:X2}", 145, 224));
-                        throw ex;
+                        throw new Exception(string.Format("Write at {0:X2} val = {1:X2}", 145, 224));
                     }
-                    bool flag4 = !this.WriteECConfig(ECConfigType.EC1_1, 130, 1);
-                    if (flag4)
+                    if (!this.WriteECConfig(ECConfigType.EC1_1, 130, 1))
                     {
-                        ex = new Exception(string.Format("Write at {0:X2} val = {1:X2}", 130, 1));
-                        throw ex;
+                        throw new Exception(string.Format("Write at {0:X2} val = {1:X2}", 130, 1));
                     }
-                    b = 0;
+                    value = 0;
                     for (int j = 0; j < 5; j++)
                     {
-                        b = this.ReadECConfig(ECConfigType.EC1_1, 128);
-                        bool flag5 = (int)b == 128;
-                        if (flag5)
+                        value = this.ReadECConfig(ECConfigType.EC1_1, 128);
+                        if (value == 128)
                         {
                             break;
                         }
                         Thread.Sleep(10);
                     }
-                    bool flag6 = (int)b != 128;
-                    if (flag6)
+                    if (value != 128)
                     {
-                        ex = new Exception(string.Format("Error at {0:X2} is not 80h /  val = {1:X2}", 128, b));
-                        throw ex;
+                        throw new Exception(string.Format("Error at {0:X2} is not 80h /  val = {1:X2}", 128, value));
                     }
-                    b = 0;
+                    value = 0;
                     for (int k = 0; k < 20; k++)
                     {
-                        b = this.ReadECConfig(ECConfigType.EC1_1, 159);
-                        bool flag7 = (int)b == 146;
-                        if (flag7)
+                        value = this.ReadECConfig(ECConfigType.EC1_1, 159);
+                        if (value == 146)
                         {
                             break;
                         }
                         Thread.Sleep(10);
                     }
-                    bool flag8 = (int)b != 146;
-                    if (flag8)
+                    if (value != 146)
                     {
-                        ex = new Exception(string.Format("Error at {0:X2} is not 92h /  val = {1:X2}", 159, b));
-                        throw ex;
+                        throw new Exception(string.Format("Error at {0:X2} is not 92h /  val = {1:X2}", 159, value));
                     }
-                    byte b3 = this.ReadECConfig(ECConfigType.EC1_1, 154);
-                    bool flag14 = !this.WriteECConfig(ECConfigType.EC1_1, 145, 225);
-                    if (flag14)
+                    byte major = this.ReadECConfig(ECConfigType.EC1_1, 154);
+                    if (!this.WriteECConfig(ECConfigType.EC1_1, 145, 225))
                     {
-                        ex = new Exception(string.Format("Write at {0:X2} val = {1:X2}", 145, 225));
-                        throw ex;
+                        throw new Exception(string.Format("Write at {0:X2} val = {1:X2}", 145, 225));
                     }
-                    bool flag15 = !this.WriteECConfig(ECConfigType.EC1_1, 130, 1);
-                    if (flag15)
+                    if (!this.WriteECConfig(ECConfigType.EC1_1, 130, 1))
                     {
-                        ex = new Exception(string.Format("Write at {0:X2} val = {1:X2}", 130, 1));
-                        throw ex;
+                        throw new Exception(string.Format("Write at {0:X2} val = {1:X2}", 130, 1));
                     }
-                    b = 0;
+                    value = 0;
                     for (int l = 0; l < 5; l++)
                     {
-                        b = this.ReadECConfig(ECConfigType.EC1_1, 128);
-                        bool flag9 = (int)b == 128;
-                        if (flag9)
+                        value = this.ReadECConfig(ECConfigType.EC1_1, 128);
+                        if (value == 128)
                         {
                             break;
                         }
                         Thread.Sleep(10);
                     }
-                    bool flag10 = (int)b != 128;
-                    if (flag10)
+                    if (value != 128)
                     {
-                        ex = new Exception(string.Format("Error at {0:X2} is not 80h /  val = {1:X2}", 128, b));
-                        throw ex;
+                        throw new Exception(string.Format("Error at {0:X2} is not 80h /  val = {1:X2}", 128, value));
                     }
-                    b = 0;
+                    value = 0;
                     for (int m = 0; m < 20; m++)
                     {
-                        b = this.ReadECConfig(ECConfigType.EC1_1, 159);
-                        bool flag11 = (int)b == 146;
-                        if (flag11)
+                        value = this.ReadECConfig(ECConfigType.EC1_1, 159);
+                        if (value == 146)
                         {
                             break;
                         }
                         Thread.Sleep(10);
                     }
-                    bool flag12 = (int)b != 146;
-                    if (flag12)
+                    if (value != 146)
                     {
-                        ex = new Exception(string.Format("Error at {0:X2} is not 92h /  val = {1:X2}", 159, b));
-                        throw ex;
+                        throw new Exception(string.Format("Error at {0:X2} is not 92h /  val = {1:X2}", 159, value));
                     }
-                    byte b5 = this.ReadECConfig(ECConfigType.EC1_1, 154);
-                    result = string.Format("v{0:X}.{1:X2}", b3, b5);
+                    byte minor = this.ReadECConfig(ECConfigType.EC1_1, 154);
+                    result = string.Format("v{0:X}.{1:X2}", major, minor);
                 }
             }
             finally
             {
-                bool flag13 = array != null;
-                if (flag13)
+                if (setupWrites != null)
                 {
-                    this.WriteECConfig(ECConfigType.EC1_1, 129, b2);
-                    array = null;
+                    this.WriteECConfig(ECConfigType.EC1_1, 129, savedRegister129);
+                    setupWrites = null;
                 }
             }
             return result;
@@ -555,7 +501,7 @@ namespace Solvimex.BIOS
         {
             checked
             {
-                return (DockerStatus)this.ReadECConfig(ECConfigType.EC1_1, 38);
+                return (DockerStatus)this.ReadECConfig(ECConfigType.EC1_1, (byte)ECAddress.DOCKER);
             }
         }
     }

@@ -69,16 +69,7 @@ namespace Solvimex.BIOS
         [return: MarshalAs(UnmanagedType.U1)]
         protected bool CheckAXStatus(uint ax)
         {
-            bool result;
-            if ((ax & 65280u) == 0u)
-            {
-                result = true;
-            }
-            else
-            {
-                result = false;
-            }
-            return result;
+            return (ax & 65280u) == 0u;
         }
 
         /// <summary>
@@ -107,8 +98,7 @@ namespace Solvimex.BIOS
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] [In] bool disposing)
         {
-            bool flag = disposing;
-            if (flag)
+            if (disposing)
             {
                 this.InnerDispose();
                 return;
