@@ -20,8 +20,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.highPart;
-                return result;
+                return this.highPart;
             }
         }
 
@@ -29,8 +28,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.lowPart;
-                return result;
+                return this.lowPart;
             }
         }
 
@@ -38,17 +36,7 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         /// <summary>
@@ -57,10 +45,7 @@ namespace Solvimex.Display.Type
         /// </summary>
         public override string ToString()
         {
-            int num = this.LowPart;
-            uint num2 = this.HighPart;
-            string result = string.Format("{0},{1}", num2.ToString("X"), num.ToString("X"));
-            return result;
+            return string.Format("{0},{1}", this.HighPart.ToString("X"), this.LowPart.ToString("X"));
         }
 
         private readonly uint highPart;

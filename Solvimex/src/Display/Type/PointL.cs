@@ -23,8 +23,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.x;
-                return result;
+                return this.x;
             }
         }
 
@@ -32,8 +31,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.y;
-                return result;
+                return this.y;
             }
         }
 
@@ -45,17 +43,7 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         /// <summary>
@@ -63,8 +51,7 @@ namespace Solvimex.Display.Type
         /// </summary>
         public override string ToString()
         {
-            string result = string.Format("+{0}+{1}", this.X, this.Y);
-            return result;
+            return string.Format("+{0}+{1}", this.X, this.Y);
         }
 
         private readonly int x;

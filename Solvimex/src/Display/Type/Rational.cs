@@ -42,15 +42,14 @@ namespace Solvimex.Display.Type
         public static float GetDenominator(float v)
         {
             float result;
-            float num = (float)((double)v - (double)((float)(int)((double)v)));
-            bool flag = Math.Abs(num) < 1E-05;
-            if (flag)
+            float fraction = (float)((double)v - (double)((float)(int)((double)v)));
+            if (Math.Abs(fraction) < 1E-05)
             {
                 result = 1f;
             }
             else
             {
-                v = (float)(1.0 / (double)num);
+                v = (float)(1.0 / (double)fraction);
                 result = (float)((double)v * (double)Rational.GetDenominator(v));
             }
             return result;
@@ -61,16 +60,15 @@ namespace Solvimex.Display.Type
         /// </summary>
         public static double GetDenominator(double v)
         {
-            double num = v - (double)((int)v);
-            bool flag = Math.Abs(num) < 1E-05;
+            double fraction = v - (int)v;
             double result;
-            if (flag)
+            if (Math.Abs(fraction) < 1E-05)
             {
                 result = 1.0;
             }
             else
             {
-                v = 1.0 / num;
+                v = 1.0 / fraction;
                 result = v * Rational.GetDenominator(v);
             }
             return result;
@@ -80,17 +78,7 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         public float RefreshRateF
@@ -138,15 +126,12 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result;
                 checked
                 {
                     // Midpoint values round away from zero. 59940/1000 = 59.94 gives 60, and 59.5
                     // also gives 60.
-                    uint num = (uint)Math.Round(this.RefreshRate, 0, MidpointRounding.AwayFromZero);
-                    result = num;
+                    return (uint)Math.Round(this.RefreshRate, 0, MidpointRounding.AwayFromZero);
                 }
-                return result;
             }
         }
 
@@ -154,8 +139,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.numerator;
-                return result;
+                return this.numerator;
             }
         }
 
@@ -163,8 +147,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.denominator;
-                return result;
+                return this.denominator;
             }
         }
 
@@ -173,8 +156,7 @@ namespace Solvimex.Display.Type
             string result;
             checked
             {
-                bool flag = this.Denominator > 0U;
-                if (flag)
+                if (this.Denominator > 0U)
                 {
                     // The leading figure uses integer division, so 59940/1000 prints as
                     // "59,(59940/1000)". A zero denominator prints "-" in its place.

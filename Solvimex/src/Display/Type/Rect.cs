@@ -37,8 +37,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.left;
-                return result;
+                return this.left;
             }
             // Setting X moves only the left edge, so the size changes rather than the rectangle
             // moving. For example, (0,0,100,50) with X = 10 gets width 90.
@@ -53,14 +52,11 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result;
                 checked
                 {
                     // Integer division truncates. Left 0 with width 5 gives MidX 2.
-                    int num = this.left + this.width / 2;
-                    result = num;
+                    return this.left + this.width / 2;
                 }
-                return result;
             }
         }
 
@@ -68,8 +64,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.left;
-                return result;
+                return this.left;
             }
             set
             {
@@ -82,8 +77,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.right;
-                return result;
+                return this.right;
             }
             set
             {
@@ -96,8 +90,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.width;
-                return result;
+                return this.width;
             }
         }
 
@@ -105,8 +98,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.top;
-                return result;
+                return this.top;
             }
             set
             {
@@ -119,13 +111,10 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result;
                 checked
                 {
-                    int num = this.top + this.height / 2;
-                    result = num;
+                    return this.top + this.height / 2;
                 }
-                return result;
             }
         }
 
@@ -133,8 +122,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.top;
-                return result;
+                return this.top;
             }
             set
             {
@@ -147,8 +135,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.bottom;
-                return result;
+                return this.bottom;
             }
             set
             {
@@ -161,8 +148,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                int result = this.height;
-                return result;
+                return this.height;
             }
         }
 
@@ -187,17 +173,7 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         private int left;

@@ -23,8 +23,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.x;
-                return result;
+                return this.x;
             }
         }
 
@@ -32,8 +31,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.y;
-                return result;
+                return this.y;
             }
         }
 
@@ -44,17 +42,7 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         /// <summary>
@@ -72,16 +60,7 @@ namespace Solvimex.Display.Type
             }
             else
             {
-                int num;
-                if (!op_GreaterThan(left, right))
-                {
-                    num = 1;
-                }
-                else
-                {
-                    num = 0;
-                }
-                result = (num != 0);
+                result = !op_GreaterThan(left, right);
             }
             return result;
         }
@@ -92,8 +71,7 @@ namespace Solvimex.Display.Type
         /// </summary>
         public override string ToString()
         {
-            string result = string.Format("+{0}+{1}", this.X, this.Y);
-            return result;
+            return string.Format("+{0}+{1}", this.X, this.Y);
         }
 
         private readonly uint x;

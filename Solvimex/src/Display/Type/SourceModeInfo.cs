@@ -28,8 +28,7 @@ namespace Solvimex.Display.Type
             this.height = h;
             this.pixelFormat = c;
             this.position = p;
-            PointL p2 = new PointL(0, 0);
-            this.grid = p2;
+            this.grid = new PointL(0, 0);
         }
 
         /// <summary>
@@ -40,8 +39,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.width;
-                return result;
+                return this.width;
             }
             set
             {
@@ -53,8 +51,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.height;
-                return result;
+                return this.height;
             }
             set
             {
@@ -66,8 +63,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                ColorFormat result = this.pixelFormat;
-                return result;
+                return this.pixelFormat;
             }
             set
             {
@@ -79,8 +75,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                PointL result = this.position;
-                return result;
+                return this.position;
             }
             set
             {
@@ -92,8 +87,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                PointL result = this.grid;
-                return result;
+                return this.grid;
             }
             set
             {
@@ -105,25 +99,14 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         public string ColorName
         {
             get
             {
-                string colorString = OutputType.GetColorString(this.PixelFormat);
-                return colorString;
+                return OutputType.GetColorString(this.PixelFormat);
             }
         }
 
@@ -135,14 +118,13 @@ namespace Solvimex.Display.Type
         {
             checked
             {
-                string result = string.Format("({0}x{1}x{2}{3})", new object[]
+                return string.Format("({0}x{1}x{2}{3})", new object[]
                 {
                     this.Width,
                     this.Height,
                     OutputType.GetColorString(this.PixelFormat),
                     this.Position.ToString()
                 });
-                return result;
             }
         }
 

@@ -18,13 +18,11 @@ namespace Solvimex.Display.Type
             this.outputType = outputtype;
             this.edidManufactureId = edidmanid;
             this.edidProductCodeId = edidproid;
-            bool flag = monfriendname != null;
-            if (flag)
+            if (monfriendname != null)
             {
                 this.monitorFriendlyDeviceName = string.Copy(monfriendname);
             }
-            bool flag2 = mondevpath != null;
-            if (flag2)
+            if (mondevpath != null)
             {
                 this.monitorDevicePath = string.Copy(mondevpath);
             }
@@ -34,8 +32,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                OutputTechnology result = this.outputType;
-                return result;
+                return this.outputType;
             }
         }
 
@@ -43,8 +40,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.edidManufactureId;
-                return result;
+                return this.edidManufactureId;
             }
         }
 
@@ -52,8 +48,7 @@ namespace Solvimex.Display.Type
         {
             get
             {
-                uint result = this.edidProductCodeId;
-                return result;
+                return this.edidProductCodeId;
             }
         }
 
@@ -65,8 +60,7 @@ namespace Solvimex.Display.Type
             get
             {
                 string result;
-                bool flag = this.monitorFriendlyDeviceName == null;
-                if (flag)
+                if (this.monitorFriendlyDeviceName == null)
                 {
                     result = "";
                 }
@@ -83,8 +77,7 @@ namespace Solvimex.Display.Type
             get
             {
                 string result;
-                bool flag = this.monitorDevicePath == null;
-                if (flag)
+                if (this.monitorDevicePath == null)
                 {
                     result = "";
                 }
@@ -100,26 +93,13 @@ namespace Solvimex.Display.Type
         [SpecialName]
         public static bool op_Inequality(ValueType left, ValueType right)
         {
-            int num;
-            if (!op_Equality(left, right))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool result = num != 0;
-            return result;
+            return !op_Equality(left, right);
         }
 
         public override string ToString()
         {
-            uint num = this.edidProductCodeId;
-            uint num2 = this.edidManufactureId;
             // Both EDID ids are printed in hex, manufacturer first.
-            string result = string.Format("{0}:EDID={1}:{2}", Type.OutputType.GetOutputTypeString(this.outputType), num2.ToString("X"), num.ToString("X"));
-            return result;
+            return string.Format("{0}:EDID={1}:{2}", Type.OutputType.GetOutputTypeString(this.outputType), this.edidManufactureId.ToString("X"), this.edidProductCodeId.ToString("X"));
         }
 
         private readonly OutputTechnology outputType;
