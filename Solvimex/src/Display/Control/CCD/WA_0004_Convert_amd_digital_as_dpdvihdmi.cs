@@ -17,7 +17,10 @@ namespace Solvimex.Display.Control.CCD
 			}
 			// Proceeds only when capable bits 0x20 and 0x10 are both set and at least one of 0x80
 			// or 0x40 is set.
-			if ((capableflag & 32u) != 32u || (capableflag & 16u) != 16u || ((capableflag & 128u) != 128u && (capableflag & 64u) != 64u))
+			if ((capableflag & (uint)TosDisplayHotkeyFlag.DP_Connected) != (uint)TosDisplayHotkeyFlag.DP_Connected ||
+				(capableflag & (uint)TosDisplayHotkeyFlag.HDMI_Connected) != (uint)TosDisplayHotkeyFlag.HDMI_Connected ||
+				((capableflag & (uint)TosDisplayHotkeyFlag.DP2_Connected) != (uint)TosDisplayHotkeyFlag.DP2_Connected &&
+				(capableflag & (uint)TosDisplayHotkeyFlag.HDMI2_Connected) != (uint)TosDisplayHotkeyFlag.HDMI2_Connected))
 			{
 				return;
 			}
@@ -49,48 +52,48 @@ namespace Solvimex.Display.Control.CCD
 			{
 				return;
 			}
-			int num = 0;
+			int index = 0;
 			OutputTechnology aliasoutputconnector = OutputTechnology.Unknown;
 			// For the first connector, hotkey bit 0x20 selects DisplayPort over 0x10 HDMI. If
 			// neither bit is set, the slot is skipped and the lowest target ID is kept for the
 			// second alias.
-			if ((hotkeyflag & 32u) == 32u)
+			if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.DP_Connected) == (uint)TosDisplayHotkeyFlag.DP_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.DISPLAYPORT_EXTERNAL;
 			}
-			else if ((hotkeyflag & 16u) == 16u)
+			else if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.HDMI_Connected) == (uint)TosDisplayHotkeyFlag.HDMI_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.HDMI;
 			}
 			if (aliasoutputconnector != OutputTechnology.Unknown)
 			{
-				int firstIndex = sortedList.Values[num];
+				int firstIndex = sortedList.Values[index];
 				DisplayPathInfo firstPath = item[firstIndex];
 				firstPath.OutputConnectorAlias = aliasoutputconnector;
 				firstPath.IsUseOutputConnectorAlias = true;
 				item.SetAt(firstIndex, firstPath);
 				// The second alias goes to the next target ID only if the first one was used.
-				num++;
+				index++;
 			}
 			// With one candidate and the first alias used, there is no path left for a second
 			// alias.
-			if (sortedList.Count < num + 1)
+			if (sortedList.Count < index + 1)
 			{
 				return;
 			}
 			aliasoutputconnector = OutputTechnology.Unknown;
 			// For the second connector, hotkey bit 0x80 selects DisplayPort over 0x40 HDMI.
-			if ((hotkeyflag & 128u) == 128u)
+			if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.DP2_Connected) == (uint)TosDisplayHotkeyFlag.DP2_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.DISPLAYPORT_EXTERNAL;
 			}
-			else if ((hotkeyflag & 64u) == 64u)
+			else if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.HDMI2_Connected) == (uint)TosDisplayHotkeyFlag.HDMI2_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.HDMI;
 			}
 			if (aliasoutputconnector != OutputTechnology.Unknown)
 			{
-				int secondIndex = sortedList.Values[num];
+				int secondIndex = sortedList.Values[index];
 				DisplayPathInfo secondPath = item[secondIndex];
 				secondPath.OutputConnectorAlias = aliasoutputconnector;
 				secondPath.IsUseOutputConnectorAlias = true;

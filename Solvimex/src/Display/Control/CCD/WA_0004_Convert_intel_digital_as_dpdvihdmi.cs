@@ -17,7 +17,10 @@ namespace Solvimex.Display.Control.CCD
 			}
 			// Uses the same capability gate as the AMD variant: 0x20 and 0x10 both set, plus 0x80
 			// or 0x40.
-			if ((capableflag & 32u) != 32u || (capableflag & 16u) != 16u || ((capableflag & 128u) != 128u && (capableflag & 64u) != 64u))
+			if ((capableflag & (uint)TosDisplayHotkeyFlag.DP_Connected) != (uint)TosDisplayHotkeyFlag.DP_Connected ||
+				(capableflag & (uint)TosDisplayHotkeyFlag.HDMI_Connected) != (uint)TosDisplayHotkeyFlag.HDMI_Connected ||
+				((capableflag & (uint)TosDisplayHotkeyFlag.DP2_Connected) != (uint)TosDisplayHotkeyFlag.DP2_Connected &&
+				(capableflag & (uint)TosDisplayHotkeyFlag.HDMI2_Connected) != (uint)TosDisplayHotkeyFlag.HDMI2_Connected))
 			{
 				return;
 			}
@@ -49,43 +52,43 @@ namespace Solvimex.Display.Control.CCD
 			}
 			// Unlike the AMD variant, aliases are assigned from the highest target ID downward.
 			// For example, with IDs 3, 5 and 7, the first alias goes to 7 and the second to 5.
-			int num = sortedList.Count - 1;
+			int index = sortedList.Count - 1;
 			OutputTechnology aliasoutputconnector = OutputTechnology.Unknown;
-			if ((hotkeyflag & 32u) == 32u)
+			if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.DP_Connected) == (uint)TosDisplayHotkeyFlag.DP_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.DISPLAYPORT_EXTERNAL;
 			}
-			else if ((hotkeyflag & 16u) == 16u)
+			else if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.HDMI_Connected) == (uint)TosDisplayHotkeyFlag.HDMI_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.HDMI;
 			}
 			if (aliasoutputconnector != OutputTechnology.Unknown)
 			{
-				int firstIndex = sortedList.Values[num];
+				int firstIndex = sortedList.Values[index];
 				DisplayPathInfo firstPath = item[firstIndex];
 				firstPath.OutputConnectorAlias = aliasoutputconnector;
 				firstPath.IsUseOutputConnectorAlias = true;
 				item.SetAt(firstIndex, firstPath);
-				num--;
+				index--;
 			}
-			// num is -1 only when a single candidate took the first alias.
-			if (num < 0)
+			// index is -1 only when a single candidate took the first alias.
+			if (index < 0)
 			{
 				return;
 			}
 			aliasoutputconnector = OutputTechnology.Unknown;
 			// For the second connector, hotkey bit 0x80 selects DisplayPort over 0x40 HDMI.
-			if ((hotkeyflag & 128u) == 128u)
+			if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.DP2_Connected) == (uint)TosDisplayHotkeyFlag.DP2_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.DISPLAYPORT_EXTERNAL;
 			}
-			else if ((hotkeyflag & 64u) == 64u)
+			else if ((hotkeyflag & (uint)TosDisplayHotkeyFlag.HDMI2_Connected) == (uint)TosDisplayHotkeyFlag.HDMI2_Connected)
 			{
 				aliasoutputconnector = OutputTechnology.HDMI;
 			}
 			if (aliasoutputconnector != OutputTechnology.Unknown)
 			{
-				int secondIndex = sortedList.Values[num];
+				int secondIndex = sortedList.Values[index];
 				DisplayPathInfo secondPath = item[secondIndex];
 				secondPath.OutputConnectorAlias = aliasoutputconnector;
 				secondPath.IsUseOutputConnectorAlias = true;
