@@ -15,7 +15,6 @@ namespace Solvimex.Display.Control.AMD
 			Solvimex.Display.Type.DisplayItem displayItem = null;
 			Solvimex.Display.Type.DisplayItem displayItem2 = null;
 			DisplayErrorCode displayErrorCode = DisplayErrorCode.Fail;
-			DisplayErrorCode result;
 			// On XP, the resolution may be rounded before the mode is set, and the source
 			// resolution is then applied a second time through the generic legacy device.
 			if (this.NowOSType == OSType.XP)
@@ -29,11 +28,11 @@ namespace Solvimex.Display.Control.AMD
 					displayErrorCode = this.SetCurrentDisplay(displayItem, ref flag);
 					if (displayErrorCode == DisplayErrorCode.Success && displayItem.IsSourceResolution)
 					{
-						// Clears bit 0x20 of flag (-33 is ~32) before the legacy device uses it.
-						flag = (flag & (DisplayProcFlag)(-33));
-						using (Solvimex.Display.Control.Legacy.DisplayDeviceLegacy displayDeviceLegacy3 = new Solvimex.Display.Control.Legacy.DisplayDeviceLegacy())
+						// Clears SetResolution from flag before the legacy device uses it.
+						flag = (flag & ~DisplayProcFlag.SetResolution);
+						using (Solvimex.Display.Control.Legacy.DisplayDeviceLegacy displayDeviceLegacy = new Solvimex.Display.Control.Legacy.DisplayDeviceLegacy())
 						{
-							displayDeviceLegacy3.CallSetCurrentDisplay(displayItem, ref flag);
+							displayDeviceLegacy.CallSetCurrentDisplay(displayItem, ref flag);
 						}
 					}
 				}
@@ -50,10 +49,10 @@ namespace Solvimex.Display.Control.AMD
 					}
 					if (displayErrorCode == DisplayErrorCode.Success && displayItem2.IsSourceResolution)
 					{
-						flag = (flag & (DisplayProcFlag)(-33));
-						using (Solvimex.Display.Control.Legacy.DisplayDeviceLegacy displayDeviceLegacy3 = new Solvimex.Display.Control.Legacy.DisplayDeviceLegacy())
+						flag = (flag & ~DisplayProcFlag.SetResolution);
+						using (Solvimex.Display.Control.Legacy.DisplayDeviceLegacy displayDeviceLegacy = new Solvimex.Display.Control.Legacy.DisplayDeviceLegacy())
 						{
-							displayDeviceLegacy3.CallSetCurrentDisplay(displayItem2, ref flag);
+							displayDeviceLegacy.CallSetCurrentDisplay(displayItem2, ref flag);
 						}
 					}
 				}
@@ -62,8 +61,7 @@ namespace Solvimex.Display.Control.AMD
 			{
 				displayErrorCode = this.SetCurrentDisplay(item, ref flag);
 			}
-			result = displayErrorCode;
-			return result;
+			return displayErrorCode;
 		}
 		protected override DisplayErrorCode CallSetPrimaryResolution(Solvimex.Display.Type.DisplayItem item)
 		{
@@ -135,12 +133,10 @@ namespace Solvimex.Display.Control.AMD
 				// loaded.
 				if (this.ADL_Display_MonitorPowerState_Set == null)
 				{
-					result = DisplayErrorCode.NotSupport;
-					return result;
+					return DisplayErrorCode.NotSupport;
 				}
-				PowerControlFunction powerControlFunction = support;
 				// Adds the MonitorPower bit and keeps the bits the caller already set.
-				support = (powerControlFunction | PowerControlFunction.MonitorPower);
+				support = (support | PowerControlFunction.MonitorPower);
 				result = DisplayErrorCode.Success;
 			}
 			return result;
@@ -158,20 +154,15 @@ namespace Solvimex.Display.Control.AMD
 		}
 		private OutputTechnology ConvDevTypeToGeneric(uint con, uint type)
 		{
-			OutputTechnology result;
-			uint num = con;
 			// con is shifted to start at 0, so con 1 maps to HD15; con 0 wraps to uint.MaxValue
 			// and falls to the default branch.
-			num -= 1u;
-			switch (num)
+			switch (con - 1u)
 			{
 			case 0u:
-				result = OutputTechnology.HD15;
-				return result;
+				return OutputTechnology.HD15;
 			case 1u:
 			case 2u:
-				result = OutputTechnology.DVI;
-				return result;
+				return OutputTechnology.DVI;
 			case 3u:
 			case 4u:
 			case 5u:
@@ -179,15 +170,12 @@ namespace Solvimex.Display.Control.AMD
 			case 11u:
 			case 12u:
 			case 13u:
-				result = OutputTechnology.SVIDEO;
-				return result;
+				return OutputTechnology.SVIDEO;
 			case 9u:
 			case 10u:
-				result = OutputTechnology.HDMI;
-				return result;
+				return OutputTechnology.HDMI;
 			case 14u:
-				result = OutputTechnology.DISPLAYPORT_EXTERNAL;
-				return result;
+				return OutputTechnology.DISPLAYPORT_EXTERNAL;
 			case 7u:
 			case 8u:
 			// Connector values not listed, including shifted values 7 and 8, count as internal
@@ -195,13 +183,11 @@ namespace Solvimex.Display.Control.AMD
 			default:
 				if (type == 2u)
 				{
-					result = OutputTechnology.INTERNAL;
-					return result;
+					return OutputTechnology.INTERNAL;
 				}
 				break;
 			}
-			result = OutputTechnology.Unknown;
-			return result;
+			return OutputTechnology.Unknown;
 		}
 		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{

@@ -16,18 +16,15 @@ namespace Solvimex.Display.Control.Legacy
 		/// </summary>
 		protected override DisplayErrorCode CallGetAllDisplayPaths(ref Solvimex.Display.Type.DisplayItem item)
 		{
-			DisplayErrorCode displayErrorCode = DisplayErrorCode.NotSupport;
-			return displayErrorCode;
+			return DisplayErrorCode.NotSupport;
 		}
 		protected override DisplayErrorCode CallGetAvailableDisplays(QueryMultiPath queryMultiPath, ref List<string> keys)
 		{
-			DisplayErrorCode displayErrorCode = DisplayErrorCode.NotSupport;
-			return displayErrorCode;
+			return DisplayErrorCode.NotSupport;
 		}
 		protected override DisplayErrorCode CallGetEDID(Solvimex.Display.Type.DisplayPathInfo path, ref List<byte> edid)
 		{
-			DisplayErrorCode displayErrorCode = DisplayErrorCode.NotSupport;
-			return displayErrorCode;
+			return DisplayErrorCode.NotSupport;
 		}
 		protected override DisplayErrorCode CallGetPreferredMode(Solvimex.Display.Type.DisplayPathInfo path, ref Solvimex.Display.Type.TargetModeInfo mode)
 		{

@@ -22,8 +22,7 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 		{
 			// The list is created before the try block so the finally block can always dispose it,
 			// even when CallGetEDID throws.
-			List<byte> edidBin = null;
-			edidBin = new List<byte>();
+			List<byte> edidBin = new List<byte>();
 			// Returns false whenever the EDID cannot be read, cannot be parsed, or an exception is
 			// raised.
 			bool result = false;
@@ -41,10 +40,9 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			finally
 			{
 				IDisposable disposable = edidBin as IDisposable;
-				IDisposable disposable2 = disposable;
 				if (disposable != null)
 				{
-					disposable2.Dispose();
+					disposable.Dispose();
 				}
 			}
 			return result;
@@ -53,7 +51,7 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 		private unsafe bool ParseDeviceStr(string dev, int* targetid, OutputTechnology* tech)
 		{
 			*targetid = -1;
-			*(int*)tech = -1;
+			*tech = OutputTechnology.Unknown;
 			if (dev.StartsWith("#"))
 			{
 				dev = dev.Remove(0, 1);
@@ -62,41 +60,33 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			{
 				dev = dev.Remove(0, 1);
 			}
-			bool result;
 			// At least two characters must remain, because dev[1] is read below.
 			if (dev.Length < 2)
 			{
-				result = false;
-				return result;
+				return false;
 			}
 			if (dev.StartsWith("D"))
 			{
-				*(int*)tech = 10;
+				*tech = OutputTechnology.DISPLAYPORT_EXTERNAL;
 			}
 			else
 			{
 				if (!dev.StartsWith("A"))
 				{
-					result = false;
-					return result;
+					return false;
 				}
-				*(int*)tech = 0;
+				*tech = OutputTechnology.HD15;
 			}
-			int num;
 			// Target index is the second letter's distance from 'A', so "DC" gives 2. A character
 			// below 'A' fails; nothing caps it from above.
-			int num2 = Convert.ToInt32(dev[1]);
-			int num3 = Convert.ToInt32('A');
-			num = num2 - num3;
-			if (num < 0)
+			int index = Convert.ToInt32(dev[1]) - Convert.ToInt32('A');
+			if (index < 0)
 			{
-				result = false;
-				return result;
+				return false;
 			}
 			*targetid = 0;
-			*targetid += num;
-			result = true;
-			return result;
+			*targetid += index;
+			return true;
 		}
 		/// <summary>
 		/// Reads fields straight from fixed byte offsets in tagNVDISPLAYINFO, so the offsets must
@@ -104,10 +94,10 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 		/// </summary>
 		private unsafe void ConvertNvDisplayInfoToDisplayPathInfo(tagNVDISPLAYINFO* displayInfo, ref Solvimex.Display.Type.DisplayPathInfo pathinfo)
 		{
-			uint num = (uint)(*(int*)((byte*)displayInfo + 1724));
+			uint degrees = (uint)(*(int*)((byte*)displayInfo + 1724));
 			Rotation rotation;
 			// Any rotation other than 90, 180 or 270 degrees, including 0, maps to Rotate0.
-			switch (num)
+			switch (degrees)
 			{
 			case 90u:
 				rotation = Rotation.Rotate90;
@@ -127,9 +117,9 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			// pathinfo.Scaling keeps its earlier value.
 			if ((*(int*)((byte*)displayInfo + 8) & 134217728) != 0)
 			{
-				int num2 = *(int*)((byte*)displayInfo + 1732);
+				int scalingMode = *(int*)((byte*)displayInfo + 1732);
 				ScalingType scaling;
-				switch (num2)
+				switch (scalingMode)
 				{
 				case -1:
 					scaling = ScalingType.Identity;
@@ -163,9 +153,9 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			Solvimex.Display.Type.TargetModeInfo targetMode = new Solvimex.Display.Type.TargetModeInfo(1L, verticalSyncFreq, pixelRate, total, active, 0u, ScanlineOrdering.Progressive);
 			pathinfo.TargetMode = targetMode;
 			ColorFormat bitDepth = ColorFormat._32bpp;
-			uint num3 = (uint)(*(int*)((byte*)displayInfo + 1684));
+			uint bitsPerPixel = (uint)(*(int*)((byte*)displayInfo + 1684));
 			// Depths other than 8, 16 and 24 fall back to 32 bpp.
-			switch (num3)
+			switch (bitsPerPixel)
 			{
 			case 8u:
 				bitDepth = ColorFormat._8bpp;
@@ -224,8 +214,7 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 			}
 			else
 			{
-				DisplayErrorCode displayErrorCode = DisplayErrorCode.Fail;
-				displayErrorCode = this.SetDisplayDeviceOnly(item, ref flag);
+				DisplayErrorCode displayErrorCode = this.SetDisplayDeviceOnly(item, ref flag);
 				// After a successful device switch, RequireNext is returned when the item carries
 				// a source resolution, so a later step applies it.
 				if (displayErrorCode == DisplayErrorCode.Success && item.IsSourceResolution)
@@ -242,7 +231,7 @@ namespace Solvimex.Display.Control.NVIDIALEGACY
 		}
 		protected override DisplayErrorCode CallGetEDID(Solvimex.Display.Type.DisplayPathInfo path, ref List<byte> edid)
 		{
-			DisplayErrorCode result = DisplayErrorCode.NotSupport;
+			DisplayErrorCode result;
 			if (!base.isSupported)
 			{
 				result = DisplayErrorCode.NotSupport;
