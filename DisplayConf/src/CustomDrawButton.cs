@@ -120,7 +120,7 @@ namespace DisplayConf
 
 			using (Brush brush = new SolidBrush(this.ForeColor))
 			using (Brush brushGray = new SolidBrush(SystemColors.GrayText))
-				pevent.Graphics.DrawString(this.Text, this.Font, (this.Enabled) ? brush : (Brush)brushGray, ClientRectangle, stringFormat);
+				pevent.Graphics.DrawString(this.Text, this.Font, (this.Enabled) ? brush : brushGray, ClientRectangle, stringFormat);
 		}
 
 		/*

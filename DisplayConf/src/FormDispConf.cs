@@ -335,12 +335,12 @@ namespace DisplayConf
 				if (topology == Solvimex.Display.Topology.TOPOLOGY_EXTEND) {
 					increment = 1;
 				}
-				uint attribute = 0;
+				uint sourceId = 0;
 				foreach (int index in ConnectorItemOrder) {
 					DisplayPathInfo path = (DisplayPathInfo)listView1.Items[index].Tag;
-					path.SourceID = attribute;
+					path.SourceID = sourceId;
 					item.Add(path);
-					attribute += increment;
+					sourceId += increment;
 				}
 				DisplayItem.CalculateTopologyId(ref item);
 				item.IsSourceResolution = false;

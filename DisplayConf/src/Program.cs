@@ -178,15 +178,15 @@ namespace DisplayConf
 			Process currentProcess = Process.GetCurrentProcess();
 			// Processes are matched by name only, so the first other instance found is shown
 			// whatever its mode.
-			Process[] procNames = Process.GetProcessesByName(currentProcess.ProcessName);
+			Process[] processes = Process.GetProcessesByName(currentProcess.ProcessName);
 
 			int currentId = currentProcess.Id;
-			foreach (Process procName in procNames)
+			foreach (Process process in processes)
 			{
-				if (procName.Id != currentId)
+				if (process.Id != currentId)
 				{
-					ShowWindow(procName.MainWindowHandle, SW_NORMAL);
-					SetForegroundWindow(procName.MainWindowHandle);
+					ShowWindow(process.MainWindowHandle, SW_NORMAL);
+					SetForegroundWindow(process.MainWindowHandle);
 					return true;
 				}
 			}
