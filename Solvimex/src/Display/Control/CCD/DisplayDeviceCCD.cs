@@ -170,15 +170,13 @@ namespace Solvimex.Display.Control.CCD
             BIOSHandler bios = new BIOSHandler();
             try
             {
-                UInt32 hotkeyFlag1 = 0;
-                UInt32 hotkeyFlag2 = 0;
-                DisplayErrorCode ret;
+                UInt32 capableFlag = 0;
+                UInt32 hotkeyFlag = 0;
 
-                bios.GetDisplayHotkeyFlag(ref hotkeyFlag1, ref hotkeyFlag2);
-                myconConversion.Convert(realGPUType, ref item, hotkeyFlag1, hotkeyFlag2);
-                ret = dec;
+                bios.GetDisplayHotkeyFlag(ref capableFlag, ref hotkeyFlag);
+                myconConversion.Convert(realGPUType, ref item, capableFlag, hotkeyFlag);
 
-                return ret;
+                return dec;
             }
             finally
             {
@@ -311,8 +309,7 @@ namespace Solvimex.Display.Control.CCD
                 // Convert to OSPP enumeration
                 this.myconConversion.ConvertByMapping(ref item, tmpitem);
 
-                DisplayErrorCode ret = dec;
-                return ret;
+                return dec;
             }
             finally
             {
